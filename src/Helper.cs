@@ -1,0 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Xml;
+using UnityEngine;
+
+/// <summary>
+/// Add puts new items at the front. PushFirst and PushFrom move an item to the end and return it.
+/// </summary>
+public class FIFOList<T> : List<T>
+{
+    public new void Add(T elem)
+    {
+        // This hides List.Add rather than overriding it, so calls through a List<T> reference
+        // still append at the end.
+        Insert(0, elem);
+    }
+    public T PushFirst()
+    {
+        // Throws on an empty list.
+        T elem = this[0];
+        RemoveAt(0);
+        Insert(Count, elem);
+        return elem;
+    }
+    public T PushFrom(int indexOf)
+    {
+        T elem = this[indexOf];
+        RemoveAt(indexOf);
+        Insert(Count, elem);
+        return elem;
+    }
+}
+/// <summary>
+/// This has no data contract, so DataContractSerializer writes all fields, internal ones too, and
+/// skips the constructor on load. Renaming a field stops older saves from filling it.
+/// </summary>
+[Serializable]
+public class PlayerData
+{
+    public Dictionary<string, int> Inventory;
+    public List<Objective> ActualObjectives;
+
+    public long Experience;
+    public int Coins;
+    public int Level;
+    public int Parts;
+    public int MissionPhase;
+
+    internal string _lastRouletteSpin;
+
+    internal long _nextLevelUpExperience;
+
+    public PlayerData(long startingNextLevelExperience)
+    {
+        _nextLevelUpExperience = startingNextLevelExperience;
+        Level = 0;
+        Inventory = new Dictionary<string, int>();
+        ActualObjectives = new List<Objective>();
+        MissionPhase = 0;
+    }
+
+    public void AddExperience(int exp)
+    {
+        Experience += exp;
+        CheckLevel();
+    }
+
+    public void CheckLevel()
+    {
+        if (CanLevelUp())
+            LevelUp();
+    }
+
+    private void LevelUp()
+    {
+        // The threshold grows by 30%, e.g. 5000 * 1.3 = 6500 before rounding by the helper. The
+        // recursion repeats while experience still reaches it, so one large gain can add several
+        // levels.
+        _nextLevelUpExperience = Helper.CeilToInteger(_nextLevelUpExperience * 1.3f, 1000);
+        if (CanLevelUp())
+            LevelUp();
+        // This runs after the recursion returns, so each nested call adds one level.
+        Level++;
+    }
+
+    public void AddItem(string item)
+    {
+        if (Inventory.ContainsKey(item))
+        {
+            Inventory[item] ++;
+        }
+        else
+        {
+            Inventory.Add(item, 1);
+        }
+    }
+    public void AddItem(string item, int amount)
+    {
+        if (Inventory.ContainsKey(item))
+        {
+            Inventory[item] += amount;
+        }
+        else
+        {
+            Inventory.Add(item, amount);
+        }
+    }
+
+    /// <summary>
+    /// Dropping to zero removes the key, so HasItem turns false. Unknown items are ignored.
+    /// </summary>
+    public void UseItem(string item)
+    {
+        if (Inventory.ContainsKey(item))
+            if (Inventory[item] <= 1)
+                Inventory.Remove(item);
+            else
+                Inventory[item]--;
+    }
+    public bool HasItem(string item)
+    {
+        return Inventory.ContainsKey(item);
+    }
+    public int GetItemAmount(string item)
+    {
+        return Inventory.ContainsKey(item) ? Inventory[item] : 0;
+    }
+    public override string ToString()
+    {
+        return "Level: " + Level + " Experience: " + Experience + " NextLevel: " + _nextLevelUpExperience + " Coins: " + Coins + " Phase: " + MissionPhase;
+    }
+
+    public bool CanBuy(int price)
+    {
+        return Coins >= price;
+    }
+    public void AddCoins(int amount)
+    {
+        Coins += amount;
+    }
+
+    /// <summary>
+    /// The four named keys read fields. Any other key is an item count, 0 if absent, so an item
+    /// called "coins" can't be read here.
+    /// </summary>
+    public long this[string key]
+    {
+        get
+        {
+            if (key == "experience")
+                return Experience;
+            if (key == "coins")
+                return Coins;
+            if (key == "level")
+                return Level;
+            if (key == "nextLevel")
+                return _nextLevelUpExperience;
+            return GetItemAmount(key);
+        }
+    }
+
+    public bool CanLevelUp()
+    {
+        return Experience >= _nextLevelUpExperience;
+    }
+}
+
+public class DataSerializer
+{
+    public static readonly string SLPath;
+
+    static DataSerializer()
+    {
+        // The file holds XML from DataContractSerializer despite the .bin name.
+        SLPath = Application.persistentDataPath + Path.DirectorySeparatorChar + "savedata.bin";
+    }
+
+    public static void DeleteAll()
+    {
+        File.Delete(SLPath);
+    }
+
+    public static void WriteData(PlayerData data)
+    {
+        var serializer = new DataContractSerializer(typeof(PlayerData));
+        // File.Create truncates any existing save before writing.
+        using (FileStream stream = File.Create(SLPath))
+        {
+            serializer.WriteObject(stream, data);
+        }
+    }
+
+    public static PlayerData LoadData()
+    {
+        // A missing or unparsable file returns null, and the caller then starts a fresh player.
+        // Other IO errors propagate.
+        if (!File.Exists(SLPath))
+            return null;
+        var serializer = new DataContractSerializer(typeof(PlayerData));
+        try
+        {
+            using (FileStream stream = File.Open(SLPath, FileMode.Open))
+            {
+                return (PlayerData)serializer.ReadObject(stream);
+            }
+        }
+        catch (SerializationException)
+        {
+            return null;
+        }
+        catch (XmlException)
+        {
+            return null;
+        }
+    }
+}

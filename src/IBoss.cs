@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+public interface IBoss
+{
+	event EventHandler OnDestroyed;
+
+	void Disable();
+}
