@@ -216,3 +216,87 @@ public class DataSerializer
         }
     }
 }
+
+/// <summary>
+/// Small math, random and text helpers shared by the scripts.
+/// </summary>
+public static class Helper
+{
+    /// <summary>
+    /// Rounds up to a multiple of step, e.g. 6500 with step 1000 gives 7000.
+    /// </summary>
+    public static long CeilToInteger(float value, int step)
+    {
+        return (long)Math.Ceiling((double)value / step) * step;
+    }
+
+    /// <summary>
+    /// Floors to a multiple of step, e.g. 1.237 with step 0.01 gives 1.23. Decimal keeps 1.23 from
+    /// flooring to 1.22.
+    /// </summary>
+    public static float FloorToSpecifier(float value, float step)
+    {
+        decimal decimalStep = (decimal)step;
+        return (float)(decimal.Floor((decimal)value / decimalStep) * decimalStep);
+    }
+
+    public static float Clamp1(float value)
+    {
+        return value < 0f ? 0f : (value > 1f ? 1f : value);
+    }
+
+    public static bool Approximately(float a, float b, float tolerance)
+    {
+        return Math.Abs(a - b) <= tolerance;
+    }
+
+    public static T GetRandomEnum<T>() where T : struct, Enum
+    {
+        return GetRandomElement(Enum.GetValues<T>());
+    }
+
+    public static T GetRandomElement<T>(T[] array)
+    {
+        return array[UnityEngine.Random.Range(0, array.Length)];
+    }
+
+    public static KeyValuePair<TKey, TValue> GetRandomElement<TKey, TValue>(Dictionary<TKey, TValue> dictionary)
+    {
+        return new List<KeyValuePair<TKey, TValue>>(dictionary)[UnityEngine.Random.Range(0, dictionary.Count)];
+    }
+
+    /// <summary>
+    /// Picks count different items, or all of them when count exceeds the array length.
+    /// </summary>
+    public static List<T> GetRandomElements<T>(T[] items, int count)
+    {
+        List<T> left = new List<T>(items);
+        List<T> picked = new List<T>();
+        while (picked.Count < count && left.Count > 0)
+        {
+            int index = UnityEngine.Random.Range(0, left.Count);
+            picked.Add(left[index]);
+            left.RemoveAt(index);
+        }
+        return picked;
+    }
+
+    public static float RandomRanges(float min, float max)
+    {
+        return UnityEngine.Random.Range(min, max);
+    }
+
+    /// <summary>
+    /// Drops accents, e.g. "čšľ" gives "csl".
+    /// </summary>
+    public static string RemoveDiacritics(string text)
+    {
+        System.Text.StringBuilder builder = new System.Text.StringBuilder();
+        foreach (char c in text.Normalize(System.Text.NormalizationForm.FormD))
+        {
+            if (System.Globalization.CharUnicodeInfo.GetUnicodeCategory(c) != System.Globalization.UnicodeCategory.NonSpacingMark)
+                builder.Append(c);
+        }
+        return builder.ToString().Normalize(System.Text.NormalizationForm.FormC);
+    }
+}

@@ -13,6 +13,19 @@ public class ObjectiveManager : Singleton<ObjectiveManager>
 {
 
     /// <summary>
+    /// Mission ids passed to GetObjective; id 4 is buying respawn tokens.
+    /// </summary>
+    public static class OBJECTIVE_TYPES
+
+    {
+
+        public const int PLAY_TRACKS = 0, KILL_ENEMIES = 1, USE_RESPAWN_TOKEN = 2, COLLECT_PARTS = 3, RELAX_TRACKS = 5;
+
+    }
+
+
+
+    /// <summary>
     /// Missions live in the saved player data, so every change here must be followed by Save to
     /// persist.
     /// </summary>

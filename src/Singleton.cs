@@ -4,9 +4,11 @@ using UnityEngine;
 /// <summary>
 /// Base for scene singletons; each Awake replaces the static instance.
 /// </summary>
-public class Singleton<Instance> : MonoBehaviour where Instance : Singleton<Instance>
+public class Singleton<T> : MonoBehaviour where T : Singleton<T>
 {
-    public static Instance instance;
+    public static T instance;
+
+    public static T Instance { get { return instance; } }
 
     public bool isPersistant = false;
 
@@ -17,7 +19,7 @@ public class Singleton<Instance> : MonoBehaviour where Instance : Singleton<Inst
             // Persistent copies keep the first instance and destroy later duplicates.
             if (!instance)
             {
-                instance = this as Instance;
+                instance = this as T;
             }
             else
             {
@@ -27,7 +29,7 @@ public class Singleton<Instance> : MonoBehaviour where Instance : Singleton<Inst
         }
         else
         {
-            instance = this as Instance;
+            instance = this as T;
         }
     }
 }

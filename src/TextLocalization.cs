@@ -11,7 +11,7 @@ public class TextLocalization : MonoBehaviour
     void Start()
     {
         // English keeps the text authored on the component.
-        if (LocalizationCore.getInstance().CurrentType == LocalizationCore.TranslateType.english)
+        if (LocalizationCore.getInstance().CurrentType == LocalizationCore.TranslateType.English)
         {
             Destroy(this);
             return;

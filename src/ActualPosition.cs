@@ -1,0 +1,10 @@
+/// <summary>
+/// Side of the screen a spawner stands on.
+/// </summary>
+public enum ActualPosition
+{
+    Up,
+    Down,
+    Left,
+    Right
+}

@@ -1,0 +1,11 @@
+namespace Welteria
+{
+    /// <summary>
+    /// What an entry of the file browser points to.
+    /// </summary>
+    public enum FileType
+    {
+        Directory,
+        File
+    }
+}
