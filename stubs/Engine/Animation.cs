@@ -1,6 +1,6 @@
 // Stand-in for the game engine's Animation, Animator, ParticleSystem, Camera, Light and sprites:
-// clips are declared by the host (name, length, loop, events that call a method by name); nothing
-// is drawn. Written from the scripts' calls; no engine runs here.
+// clips are declared by the host (name, length, loop, events that call a method by name, curves that
+// switch objects on and off); nothing is drawn. Written from the scripts' calls; no engine runs here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,13 +16,53 @@ namespace UnityEngine
         public string stringParameter;
     }
 
+    public struct Keyframe
+    {
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
+    }
+
+    /// <summary>Keys joined by straight lines; before the first and after the last key the end values hold.</summary>
+    public sealed class AnimationCurve
+    {
+        public Keyframe[] keys;
+        public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
+        public float Evaluate(float time)
+        {
+            if (keys.Length == 0) return 0f;
+            if (time <= keys[0].time) return keys[0].value;
+            for (int i = 1; i < keys.Length; i++)
+                if (time <= keys[i].time)
+                {
+                    Keyframe a = keys[i - 1], b = keys[i];
+                    return b.time <= a.time ? b.value : a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
+                }
+            return keys[keys.Length - 1].value;
+        }
+    }
+
     public sealed class AnimationClip : Object
     {
         public float length = 1f;
         public WrapMode wrapMode = WrapMode.Once;
         internal readonly List<AnimationEvent> eventList = new List<AnimationEvent>();
+        internal readonly List<KeyValuePair<string, AnimationCurve>> activeCurves = new List<KeyValuePair<string, AnimationCurve>>();
+        internal readonly List<KeyValuePair<string, AnimationCurve>> scaleCurves = new List<KeyValuePair<string, AnimationCurve>>();
         public AnimationEvent[] events => eventList.ToArray();
         public void AddEvent(AnimationEvent evt) => eventList.Add(evt);
+
+        /// <summary>
+        /// A curve on an object below the animated one (a path of names, "" for itself). Animated here:
+        /// the GameObject's "m_IsActive" (active while the value is 0.5 or more) and the Transform's
+        /// "m_LocalScale" (x and y alike).
+        /// </summary>
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+        {
+            if (type == typeof(GameObject) && propertyName == "m_IsActive")
+                activeCurves.Add(new KeyValuePair<string, AnimationCurve>(relativePath ?? "", curve));
+            else if (type == typeof(Transform) && propertyName == "m_LocalScale")
+                scaleCurves.Add(new KeyValuePair<string, AnimationCurve>(relativePath ?? "", curve));
+        }
     }
 
     /// <summary>Plays one clip: time runs in scaled time, events are sent like SendMessage.</summary>
@@ -34,13 +74,30 @@ namespace UnityEngine
         bool fresh;
         int generation;
 
-        internal void Play(AnimationClip c)
+        internal void Play(AnimationClip c, GameObject owner)
         {
             clip = c;
             playing = true;
             time = 0;
             fresh = true;
             generation++;
+            Sample(owner, 0);
+        }
+
+        /// <summary>Applies the clip's curves at this time.</summary>
+        void Sample(GameObject owner, float at)
+        {
+            foreach (var c in clip.activeCurves)
+            {
+                var target = c.Key.Length == 0 ? owner.transform : owner.transform.Find(c.Key);
+                if (target != null) target.gameObject.SetActive(c.Value.Evaluate(at) >= 0.5f);
+            }
+            foreach (var c in clip.scaleCurves)
+            {
+                var target = c.Key.Length == 0 ? owner.transform : owner.transform.Find(c.Key);
+                float v = c.Value.Evaluate(at);
+                if (target != null) target.localScale = new Vector3(v, v, target.localScale.z);
+            }
         }
 
         internal void Stop()
@@ -57,6 +114,8 @@ namespace UnityEngine
             float from = time, length = Math.Max(clip.length, 1e-4f);
             time += dt;
             if (!Fire(owner, from, Math.Min(time, length), gen)) return;
+            Sample(owner, Math.Min(time, length));
+            if (gen != generation) return;
             if (time < length) return;
             if (clip.wrapMode != WrapMode.Loop)
             {
@@ -100,7 +159,7 @@ namespace UnityEngine
         public bool Play()
         {
             if (clip == null) return false;
-            player.Play(clip);
+            player.Play(clip, gameObject);
             return true;
         }
 
@@ -112,7 +171,7 @@ namespace UnityEngine
                 Debug.LogError("The animation state " + animation + " could not be played because it couldn't be found");
                 return false;
             }
-            player.Play(c);
+            player.Play(c, gameObject);
             return true;
         }
 
@@ -133,9 +192,9 @@ namespace UnityEngine
         public void Play(string stateName)
         {
             var c = clips.FirstOrDefault(x => x.name == stateName);
-            if (c != null) player.Play(c);
+            if (c != null) player.Play(c, gameObject);
         }
-        internal override void OnEngineEnable() { if (clips.Count > 0) player.Play(clips[0]); }
+        internal override void OnEngineEnable() { if (clips.Count > 0) player.Play(clips[0], gameObject); }
         void IEngineTick.EngineTick(float deltaTime, float unscaledDeltaTime) => player.Advance(gameObject, deltaTime);
     }
 

@@ -121,7 +121,9 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        public bool interactable = true;
+        bool interactableField = true;
+        /// <summary>A property as in the engine, so a scene's event can call its setter (set_interactable).</summary>
+        public bool interactable { get { return interactableField; } set { interactableField = value; } }
     }
 
     public class Button : Selectable
