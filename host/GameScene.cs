@@ -580,12 +580,6 @@ namespace Host
         }
 
         /// <summary>An English text with its Slovak translation, as TextLocalization holds it.</summary>
-        static Text Label(string name, Transform parent, string english, string slovak)
-        {
-            var text = Make.Text(name, parent, english);
-            Make.Set(text.gameObject.AddComponent<TextLocalization>(), "_translationPairs",
-                new[] { new InspectorLocalePair { TranslateType = LocalizationCore.TranslateType.Slovak, Data = slovak } });
-            return text;
-        }
+        static Text Label(string name, Transform parent, string english, string slovak) => Make.Localized(Make.Text(name, parent, english), slovak);
     }
 }

@@ -9,11 +9,11 @@ namespace Host
     /// <summary>Scene 0 "Menu", built in code as the scene file would hold it.</summary>
     public static class MenuScene
     {
-        /// <summary>The icons of the music browser and the present's prize images.</summary>
+        /// <summary>The icons of the music browser (the present's prize images are the level's).</summary>
         public static void Resources()
         {
-            foreach (var path in new[] { "UI/directory", "UI/mp3", "Money", "PartImged", "Volume", "Multiplierx10", "Experience" })
-                EngineHost.Resource(path, Make.Sprite(path.Substring(path.LastIndexOf('/') + 1)));
+            EngineHost.Resource("UI/directory", Make.Sprite("directory"));
+            EngineHost.Resource("UI/mp3", Make.Sprite("mp3"));
         }
 
         public static void Build()
@@ -84,9 +84,9 @@ namespace Host
 
             // The player panel: ExperienceCounter.Set writes child 3 (next level) and child 6 (level).
             var player = Make.Object("PlayerPanel", m, typeof(RectTransform)).transform;
-            Localized(Make.Text("ExperienceLabel", player, "Experience"), "Skúsenosti");
+            Make.Localized(Make.Text("ExperienceLabel", player, "Experience"), "Skúsenosti");
             Make.Text("Experience", player).gameObject.AddComponent<ExperienceCounter>();
-            Localized(Make.Text("NextLevelLabel", player, "Next level"), "Ďalšia úroveň");
+            Make.Localized(Make.Text("NextLevelLabel", player, "Next level"), "Ďalšia úroveň");
             Make.Text("NextLevel", player).gameObject.AddComponent<AssignTextValue>().key = "nextLevel";
             Make.Text("Coins", player).gameObject.AddComponent<MoneyCounter>();
             Make.Text("Parts", player).gameObject.AddComponent<PartsCounter>();
@@ -94,27 +94,27 @@ namespace Host
 
             var main = Make.Object("MainButtons", m, typeof(RectTransform)).transform;
             var mode = Make.Object("Mode", main, typeof(RectTransform), typeof(Image), typeof(Button)).GetComponent<Button>();
-            mode.onClick.AddPersistentListener(menu, "SelectMode", Localized(Make.Text("ModeText", mode.transform, "Normal"), "Normálny"));
-            Localized(Label(Make.Button("Play", main, menu, "StartLevel", "Game"), "Play"), "Hrať");
-            Localized(Label(Make.Button("PlaySettings", main, menu, "PlaySettings"), "Play settings"), "Nastavenia hry");
-            Localized(Label(Make.Button("OptionsButton", main, menu, "Options"), "Options"), "Možnosti");
-            Localized(Label(Make.Button("ShopButton", main, menu, "Shop"), "Shop"), "Obchod");
+            mode.onClick.AddPersistentListener(menu, "SelectMode", Make.Localized(Make.Text("ModeText", mode.transform, "Normal"), "Normálny"));
+            Make.Localized(Label(Make.Button("Play", main, menu, "StartLevel", "Game"), "Play"), "Hrať");
+            Make.Localized(Label(Make.Button("PlaySettings", main, menu, "PlaySettings"), "Play settings"), "Nastavenia hry");
+            Make.Localized(Label(Make.Button("OptionsButton", main, menu, "Options"), "Options"), "Možnosti");
+            Make.Localized(Label(Make.Button("ShopButton", main, menu, "Shop"), "Shop"), "Obchod");
             var browse = Make.Button("Browse", main, fileBrowser, "SetActive", true);
             browse.onClick.AddPersistentListener(browser, "set_IsOpen", true);
-            Localized(Label(browse, "Music"), "Hudba");
+            Make.Localized(Label(browse, "Music"), "Hudba");
             Label(Make.Button("Leaderboards", main, menu, "ShowLeaderboards"), "Leaderboards");
             Label(Make.Button("Achievements", main, menu, "ShowAchievements"), "Achievements");
             var watchAd = Make.Object("WatchAd", main, typeof(RectTransform), typeof(Image), typeof(Button), typeof(ADManagerTranslator));
             watchAd.GetComponent<Button>().onClick.AddPersistentListener(watchAd.GetComponent<ADManagerTranslator>(), "TranslateAdwork", "coins");
             Label(watchAd.GetComponent<Button>(), "Watch an ad");
-            Localized(Label(Make.Button("Exit", main, menu, "Exit"), "Exit"), "Koniec");
+            Make.Localized(Label(Make.Button("Exit", main, menu, "Exit"), "Exit"), "Koniec");
 
             // Play settings: missions and the pitch changer (enabled only with the "Pitch Changer" item).
             var playSet = Make.Object("PlaySet", m, typeof(RectTransform)).transform;
             var missionObject = Make.Object("MissionObject", m, typeof(RectTransform));
             var missionsButton = Make.Button("Missions", playSet, missionObject, "SetActive", true);
             missionsButton.onClick.AddPersistentListener(menu, "MissionsShow");
-            Localized(Label(missionsButton, "Missions"), "Misie");
+            Make.Localized(Label(missionsButton, "Missions"), "Misie");
             Label(Make.Button("Pitch", playSet, menu, "ShowPitchSetter"), "Pitch");
             var pitchPanel = Make.Object("PitchPanel", playSet, typeof(RectTransform), typeof(ObjectAddons));
             var pitchChanger = Make.Button("PitchChanger", playSet, pitchPanel.GetComponent<ObjectAddons>(), "ChangeVisibilityState");
@@ -130,7 +130,7 @@ namespace Host
 
             // Missions: rows go three levels below the panel, so a row's floating text can go up to "Scroll".
             menu.MissionObject = missionObject;
-            Localized(Make.Text("MissionsTitle", missionObject.transform, "Missions"), "Misie");
+            Make.Localized(Make.Text("MissionsTitle", missionObject.transform, "Missions"), "Misie");
             var scroll = Make.Object("Scroll", missionObject.transform, typeof(RectTransform));
             var viewport = Make.Object("Viewport", scroll.transform, typeof(RectTransform));
             menu.MissionsParent = Make.Object("Content", viewport.transform, typeof(RectTransform)).transform;
@@ -147,7 +147,7 @@ namespace Host
             quality.GetComponent<Scrollbar>().onValueChanged.AddPersistentListener(settings, "OnSliderInOptions");
             Switch(options.transform, "Bloom", settings, "SetBloom", "bloomEnabled", "Bloom: OFF", "Bloom: ON", false);
             Switch(options.transform, "Joystick", settings, "SetJoystick", "joystick", "D-Pad", "Joystick", true);
-            Localized(Label(Make.Button("CloseOptions", options.transform, menu, "Options"), "Back"), "Späť");
+            Make.Localized(Label(Make.Button("CloseOptions", options.transform, menu, "Options"), "Back"), "Späť");
             options.SetActive(false);
 
             // The shop: a child of the menu (Shop.Start reads its parent); its panels open from Controls.
@@ -210,8 +210,8 @@ namespace Host
             Label(Make.Button("English", language.transform, menu, "SetLang", "en"), "English");
 
             var tutorial = Make.Object("TutorialMenu", m, typeof(RectTransform), typeof(TutorialMenu));
-            Localized(Make.Text("TutorialText", tutorial.transform, "Pick a track, choose a mode and tap Play."), "Vyber skladbu, zvoľ režim a stlač Hrať.");
-            Localized(Label(Make.Button("CompleteTutorial", tutorial.transform, tutorial.GetComponent<TutorialMenu>(), "CompleteTutorial"), "Got it"), "Rozumiem");
+            Make.Localized(Make.Text("TutorialText", tutorial.transform, "Pick a track, choose a mode and tap Play."), "Vyber skladbu, zvoľ režim a stlač Hrať.");
+            Make.Localized(Label(Make.Button("CompleteTutorial", tutorial.transform, tutorial.GetComponent<TutorialMenu>(), "CompleteTutorial"), "Got it"), "Rozumiem");
 
             var news = Make.Text("NewsFeed", m).gameObject.AddComponent<NewsFeed>();
             news.TextComponent = news.GetComponent<Text>();
@@ -222,8 +222,8 @@ namespace Host
             };
             news.Locales = new System.Collections.Generic.List<InspectorLocalePair>
             {
-                Slovak("Vitaj, pilot! Vyber skladbu a leť."), Slovak("Hlasné časti skladby prinášajú väčšie vlny."),
-                Slovak("Roztoč koleso šťastia raz denne."), Slovak("Plň misie pre mince a skúsenosti.")
+                Make.Slovak("Vitaj, pilot! Vyber skladbu a leť."), Make.Slovak("Hlasné časti skladby prinášajú väčšie vlny."),
+                Make.Slovak("Roztoč koleso šťastia raz denne."), Make.Slovak("Plň misie pre mince a skúsenosti.")
             };
             Make.Animation(news.gameObject, true, Make.Clip("news_scroll", 8f, false, (8f, "EventOnAnimationStop")));
 
@@ -329,10 +329,10 @@ namespace Host
             inspector.MissionName = Make.Text("MissionName", row.transform);
             inspector.MissionInfo = Make.Text("MissionInfo", row.transform);
             inspector.MissionProgress = Make.Text("MissionProgress", row.transform);
-            inspector.CompletedAlready = Localized(Make.Text("CompletedAlready", row.transform, "Completed"), "Splnené").gameObject;
+            inspector.CompletedAlready = Make.Localized(Make.Text("CompletedAlready", row.transform, "Completed"), "Splnené").gameObject;
             inspector.CompletedAlready.SetActive(false);
             var claim = Make.Button("ClaimButton", row.transform, inspector, "Claim");
-            Localized(Label(claim, "Claim"), "Vyzdvihnúť");
+            Make.Localized(Label(claim, "Claim"), "Vyzdvihnúť");
             inspector.ClaimButton = claim.gameObject;
             inspector.ClaimButton.SetActive(false);
             inspector.FloatingText = floatingText;
@@ -374,15 +374,6 @@ namespace Host
 
         /// <summary>A label Text as the button's child.</summary>
         static Text Label(Button button, string text) => Make.Text("Text", button.transform, text);
-
-        /// <summary>The Slovak text of a static label.</summary>
-        static Text Localized(Text text, string slovak)
-        {
-            Make.Set(text.gameObject.AddComponent<TextLocalization>(), "_translationPairs", new[] { Slovak(slovak) });
-            return text;
-        }
-
-        static InspectorLocalePair Slovak(string text) => new InspectorLocalePair { TranslateType = LocalizationCore.TranslateType.Slovak, Data = text };
 
         /// <summary>An options switch: its label shows the saved preference and is passed to the setter.</summary>
         static void Switch(Transform parent, string name, Object target, string method, string key, string off, string on, bool isOn)
