@@ -95,7 +95,6 @@ namespace UnityEngine
                 var s = MakeShape(c);
                 if (s != null) shapes.Add(s);
             }
-            var live = new HashSet<object>(shapes.Select(s => s.col), ReferenceEqualityComparer.Instance);
 
             var now = new Dictionary<long, Contact>();
             for (int i = 0; i < shapes.Count; i++)
@@ -120,7 +119,7 @@ namespace UnityEngine
             {
                 if (now.ContainsKey(kv.Key)) continue;
                 var ct = kv.Value;
-                if (live.Contains(ct.a) && live.Contains(ct.b) && Alive(ct.a) && Alive(ct.b))
+                if (Alive(ct.a) && Alive(ct.b))
                     Send(ct, ct.trigger ? "OnTriggerExit2D" : "OnCollisionExit2D");
             }
             // Begun and continuing contacts.
