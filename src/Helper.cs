@@ -242,7 +242,7 @@ public static class Helper
 
     public static float Clamp1(float value)
     {
-        return value < 0f ? 0f : (value > 1f ? 1f : value);
+        return Mathf.Clamp01(value);
     }
 
     public static bool Approximately(float a, float b, float tolerance)
