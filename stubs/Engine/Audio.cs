@@ -1,6 +1,7 @@
 // Stand-in for the engine's audio: clips hold decoded samples in memory and a source "plays" by moving
 // its play position with the real frame time; nothing is sent to a sound device. The output and
-// spectrum reads give the clip's samples at that position, as the scripts' music analysis expects.
+// spectrum reads give the clip's samples at that position, stepped at the output sample rate (the
+// engine mixes every clip at it), as the scripts' music analysis expects.
 using System;
 
 namespace UnityEngine
@@ -133,16 +134,18 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Fills n values of one channel ending at the play position into dst (zeros before the start).</summary>
+        /// <summary>Fills n output samples of one channel ending at the play position into dst (zeros before the
+        /// start), mixed at the output rate: each steps clip.frequency / outputSampleRate frames (nearest frame).</summary>
         private bool ReadChannel(int channel, int n, Action<int, float> dst)
         {
             if (!isPlaying || _clip.loadState != AudioDataLoadState.Loaded) return false;
             int ch = Math.Clamp(channel, 0, _clip.channels - 1), chs = _clip.channels;
             long end = (long)(_position * _clip.frequency);
+            double step = (double)_clip.frequency / AudioSettings.outputSampleRate;
             float[] d = _clip.data;
             for (int i = 0; i < n; i++)
             {
-                long idx = (end - n + i) * chs + ch;
+                long idx = (end - (long)Math.Round((n - i) * step)) * chs + ch;
                 dst(i, idx >= 0 && idx < d.Length ? d[idx] : 0f);
             }
             return true;

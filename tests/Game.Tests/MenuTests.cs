@@ -113,7 +113,7 @@ namespace Game.Tests
         {
             var folder = Path.Combine(Player, "Music", "Favourites");
             Directory.CreateDirectory(folder);
-            File.Copy(Path.Combine(Data, "Music", "Quiet Track.mp3"), Path.Combine(folder, "Linkin Park - Numb.mp3"));
+            File.Copy(Path.Combine(Data, "Sine", "Sine Track.mp3"), Path.Combine(folder, "Linkin Park - Numb.mp3")); // 70 s of 220 Hz at 22.05 kHz
             StartGame();
             Do("wait 4", "click Browse", "click Favourites", "wait 0.1", "click \"Linkin Park - Numb.mp3\"", "wait 0.5");
             Assert.True(Music.isPlaying);
@@ -124,6 +124,7 @@ namespace Game.Tests
             Assert.Equal(folder, PlayerPrefs.GetString("lastSongDirectory"));
             Do("wait 3");
             Assert.Equal(1f, Music.volume);
+            Assert.InRange(FFTAnalyzer.instance.pitchValue, 408f - 344f, 408f + 344f); // within a bin (44100/128) of the same sine at 44.1 kHz
 
             Restart();
             Do("wait 0.5");
