@@ -312,6 +312,7 @@ public class DeathAndRating : Singleton<DeathAndRating>
                 Singleton<GoogleAPIHelper>.instance.ActualAddedExperience += 450000;
             }
         }
+        Singleton<GoogleAPIHelper>.instance.Save();
 
 
         //Счет

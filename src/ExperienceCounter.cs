@@ -78,7 +78,7 @@ public class ExperienceCounter : Singleton<ExperienceCounter>
 
     /// <summary>
     /// Same count-up as above. It pauses 0.5 s before the final level check, then refreshes all
-    /// labels.
+    /// labels and saves the goal value.
     /// </summary>
     private IEnumerator AddExperienceWithLevelUp(int expToAdd)
     {
@@ -100,6 +100,7 @@ public class ExperienceCounter : Singleton<ExperienceCounter>
         yield return new WaitForSeconds(0.5f);
         GoogleAPIHelper.instance.ActualUserData.CheckLevel();
         Set();
+        GoogleAPIHelper.instance.Save();
     }
 
     public void Set()

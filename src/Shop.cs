@@ -319,8 +319,6 @@ public class Shop : Singleton<Shop>
                 GoogleAPIHelper.instance.ActualUserData.AddCoins(-SelectedAbilityItem.Info.Price);
                 GoogleAPIHelper.instance.ActualUserData.AddItem(SelectedAbilityItem.Info.Name);
 
-                GoogleAPIHelper.instance.Save();
-
                 if (SelectedAbilityItem.Info.Name == "Respawn Token")
                 {
                     // Objective 4 is counted only for the "Respawn Token" item name.
@@ -328,6 +326,8 @@ public class Shop : Singleton<Shop>
                     if(token!=null)
                         ObjectiveManager.instance.Progress(token, 1);
                 }
+
+                GoogleAPIHelper.instance.Save();
                 
                 UpdatePlayerInfo();
                 AddCount(text);

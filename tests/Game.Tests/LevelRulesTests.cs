@@ -40,6 +40,8 @@ namespace Game.Tests
                 long experience = data.Experience;
                 int coins = data.Coins;
                 Do("call DeathAndRating.RatingSingleAssingValues", "wait 0.6");
+                Assert.Equal(data.Experience, Saved.Experience);
+                Assert.Equal(data.Coins, Saved.Coins);
                 return (data.Experience - experience, data.Coins - coins);
             }
             Assert.Equal((2000L, 125), Rate(1000000));
@@ -53,8 +55,6 @@ namespace Game.Tests
 
             FFTAnalyzer.instance.Mode = "Normal";
             Assert.Equal((35000001L / 75, 4375), Rate(35000001));
-            Assert.Equal(data.Experience, Saved.Experience);
-            Assert.Equal(data.Coins, Saved.Coins);
         }
     }
 }

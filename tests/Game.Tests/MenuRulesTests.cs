@@ -109,7 +109,7 @@ namespace Game.Tests
             Do("click BuyItem", "click BuyItem");
             Assert.Equal(4, Saved.GetItemAmount("Respawn Token"));
             Assert.Equal(0, Saved.Coins);
-            Assert.Equal(2, ObjectiveManager.instance.GetObjective(4).GetProgress());
+            Assert.Equal(2, Saved.ActualObjectives.Single(o => o.Info.ID == 4).GetProgress());
         }
 
         [Fact]

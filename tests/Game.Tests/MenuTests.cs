@@ -308,10 +308,12 @@ namespace Game.Tests
             Do("wait 0.5");
             Assert.True(Active("Wheel"));
             Assert.True(Get<Button>("SpinButton").interactable);
+            UnityEngine.Random.InitState(21); // the wheel stops on LevelUp, whose count-up ends before the wait does
             Do("click SpinButton", "wait 45");
             var save = Saved;
             int kinds = new[] { save.Coins > 0, save.Parts > 0, save.HasItem("Multiplier Powerup"), save.Level > 0, save.HasItem("Valia") }.Count(paid => paid);
             Assert.Equal(1, kinds);
+            Assert.Equal(5001, save.Experience);
             Assert.False(string.IsNullOrEmpty(LastSpin(save)));
             Assert.Matches(@"RouletteCounter: 23:59:\d+\n", Screen + "\n");
             Assert.False(Get<Button>("SpinButton").interactable);
