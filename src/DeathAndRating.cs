@@ -215,7 +215,6 @@ public class DeathAndRating : Singleton<DeathAndRating>
             objective = Singleton<ObjectiveManager>.instance.GetObjective(ObjectiveManager.OBJECTIVE_TYPES.COLLECT_PARTS);
             if(objective != null)
                 Singleton<ObjectiveManager>.instance.Progress(objective, GameManager.instance.parts);
-            Singleton<GoogleAPIHelper>.instance.Save();
             if (Social.localUser.authenticated)
             {
                 if (Singleton<FFTAnalyzer>.instance.Mode == LocalizationCore.Get((int)LOCALIZATION.GAMEMODE_NORMAL))
