@@ -12,6 +12,8 @@ public class BossDamageAcceptor : DamageAcceptor
 
 	public override void Damage(int dmg)
     {
+        // A dead boss pays and fills the bar once; later hits in the same frame are ignored.
+        if (this.HitPoints <= 0) return;
         // The impact visual toggles on every hit, so it flickers.
         this.ImpactObject.SetActive(!this.ImpactObject.activeSelf);
 		base.Damage(dmg);

@@ -35,9 +35,9 @@ public class DamageAcceptor : MonoBehaviour
 
     public virtual void Damage(int dmg)
     {
-		// Only an exact 0 blocks repeat deaths; a negative HitPoints after overkill lets a later
-		// hit run the death code again.
-		if(HitPoints == 0)
+		// A dead enemy (HitPoints at or below 0, also after an overkill) takes no more hits until
+		// OnEnable restores it.
+		if(HitPoints <= 0)
 		{
 			return;
 		}

@@ -22,7 +22,7 @@ public class LoadElement : MonoBehaviour
 
     public void Progress(float step)
     {
-        // Stops once the bar is within 0.01 of its end.
+        // Stops once the bar is within 0.01 of its end, and a large step stops at the end.
         if (Helper.Approximately(tr.localScale.x, Reversed ? 0 : 1, 0.01f)) return;
         if (step > MaxValue)
             for (; step > MaxValue; step -= MaxValue) ;
@@ -30,6 +30,7 @@ public class LoadElement : MonoBehaviour
             tr.localScale += new Vector3(step / MaxValue, 0);
         else
             tr.localScale -= new Vector3(step / MaxValue, 0);
+        tr.localScale = new Vector3(Mathf.Clamp01(tr.localScale.x), tr.localScale.y, tr.localScale.z);
     }
 
     public void ProgressRev(float step)

@@ -210,7 +210,10 @@ namespace Game.Tests
                     var acceptor = part.GetComponent<DamageAcceptor>();
                     float weight = acceptor is BossDamageAcceptor ? 1f : Mathf.Clamp01(0.2f + FFTAnalyzer.instance.rmsValue);
                     expected += Mathf.RoundToInt(acceptor.MaxScore * weight) * GM.Multiplier / 2;
+                    GameManager.rageDamageMultiplier = 6; // a late phase's rage: hits of 7, so the last one overkills
                     while (acceptor.HitPoints > 0) Do($"send \"{targets[i]}\" OnParticleCollision 1");
+                    Do($"send \"{targets[i]}\" OnParticleCollision 1"); // a hit in the same frame, before the destroy
+                    if (acceptor is BossDamageAcceptor) Assert.Equal(0f, GM.BossHPBarGlobal.transform.localScale.x, 3); // the bar empties and stops there
                     Do("wait 0.05");
                 }
                 if (i == 0) expected += 2000 * GM.Multiplier / 2;
