@@ -29,9 +29,9 @@ public class ExperienceCounter : Singleton<ExperienceCounter>
     }
 
     /// <summary>
-    /// Rewinds Experience by the pending amount, then re-adds a tenth every 0.04 s, checking for
-    /// level-ups each tick. For 2000 pending that is a step of 200 and 10 ticks. The value is then
-    /// snapped to the goal in case a step overshot.
+    /// Rewinds Experience by the pending amount, then re-adds a tenth (at least 1) every 0.04 s,
+    /// checking for level-ups each tick. For 2000 pending that is a step of 200 and 10 ticks. The
+    /// value is then snapped to the goal in case a step overshot.
     /// </summary>
     private IEnumerator AddExperience()
     {
@@ -39,7 +39,7 @@ public class ExperienceCounter : Singleton<ExperienceCounter>
         long goalExp = GoogleAPIHelper.instance.ActualUserData.Experience;
         GoogleAPIHelper.instance.ActualUserData.Experience -= addingValue;
         GetComponent<Text>().text = (goalExp - addingValue).ToString("N0");
-        int step = addingValue / 10;
+        int step = Mathf.Max(1, addingValue / 10);
         Text tex = GetComponent<Text>();
         WaitForSeconds w = new WaitForSeconds(0.04f);
         while (GoogleAPIHelper.instance.ActualUserData.Experience < goalExp)
@@ -85,7 +85,7 @@ public class ExperienceCounter : Singleton<ExperienceCounter>
         long goalExp = GoogleAPIHelper.instance.ActualUserData.Experience;
         GoogleAPIHelper.instance.ActualUserData.Experience -= expToAdd;
         GetComponent<Text>().text = (goalExp - expToAdd).ToString("N0");
-        int step = expToAdd / 10;
+        int step = Mathf.Max(1, expToAdd / 10);
         Text tex = GetComponent<Text>();
         WaitForSeconds wait = new WaitForSeconds(0.04f);
         while (GoogleAPIHelper.instance.ActualUserData.Experience < goalExp)

@@ -55,6 +55,9 @@ namespace Game.Tests
 
             FFTAnalyzer.instance.Mode = "Normal";
             Assert.Equal((35000001L / 75, 4375), Rate(35000001));
+            Assert.Equal((8L, 0), Rate(600));
+            Do("call GameManager.LoadLevel 0", "wait 1");
+            Assert.Contains("PlayerPanel/Experience: " + Saved.Experience.ToString("N0"), Screen);
         }
     }
 }

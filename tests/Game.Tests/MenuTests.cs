@@ -308,6 +308,7 @@ namespace Game.Tests
             Do("wait 0.5");
             Assert.True(Active("Wheel"));
             Assert.True(Get<Button>("SpinButton").interactable);
+            Live.Experience = 4995; // LevelUp then adds 6, fewer than the count-up's ten steps
             UnityEngine.Random.InitState(21); // the wheel stops on LevelUp, whose count-up ends before the wait does
             Do("click SpinButton", "wait 45");
             var save = Saved;
