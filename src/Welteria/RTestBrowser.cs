@@ -227,12 +227,15 @@ namespace Welteria
                 yield break;
             }
             WWW www = new WWW("file://" + path);
-            AudioClip audio = www.GetAudioClip(false, true);
-            // GetAudioClip is called with streaming on, and the loop waits until the clip reports
-            // Loaded before its length is read.
-            while (audio.loadState != AudioDataLoadState.Loaded)
+            AudioClip audio = www.GetAudioClip(false, false);
+            // The clip is decoded whole, without streaming, so its samples can be read for the
+            // analysis; the loop waits until the clip reports Loaded or Failed before its length is
+            // read.
+            while (audio.loadState != AudioDataLoadState.Loaded && audio.loadState != AudioDataLoadState.Failed)
                 yield return www;
-            // Only tracks from 60 to 480 seconds, one to eight minutes, are played.
+            www.Dispose();
+            // Only tracks from 60 to 480 seconds, one to eight minutes, are played; a file that
+            // fails to decode has no length and is refused as too short.
             if (audio.length > 480)
             {
                 Messages.ShowMessage(LocalizationCore.Get(6));
@@ -318,12 +321,13 @@ namespace Welteria
             }
 
             WWW www = new WWW("file://" + path);
-            // Unlike LoadTrack, the clip is decoded as MPEG without streaming, and there is no
-            // minimum length check.
+            // Unlike LoadTrack, the clip is decoded as MPEG, and there is no minimum length check.
             AudioClip audio = www.GetAudioClip(false, false, AudioType.MPEG);
-            while (audio.loadState != AudioDataLoadState.Loaded)
+            while (audio.loadState != AudioDataLoadState.Loaded && audio.loadState != AudioDataLoadState.Failed)
                 yield return www;
-            if (audio.length > 480)
+            www.Dispose();
+            // A file that fails to decode is skipped like a too long one.
+            if (audio.length > 480 || audio.loadState == AudioDataLoadState.Failed)
             {
                 NextTrack();
                 yield break;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Host;
@@ -356,6 +357,13 @@ namespace Game.Tests
             Do("wait 1.5");
             Assert.DoesNotContain("Track complete", Screen);
             Assert.True(Music.isPlaying && Music.time < 2f, "the next track plays from its start");
+
+            var broken = Path.Combine(Player, "Music", "Broken.mp3");
+            File.WriteAllText(broken, "not an mp3");
+            var playing = Music.clip;
+            Do($"call RTestBrowser.GetTrackLevel \"{broken}\"", "wait 0.5");
+            Assert.True(Music.isPlaying && Music.clip != playing && Music.clip.loadState == AudioDataLoadState.Loaded && Music.time < 2f,
+                "an undecodable track is skipped for the next one");
         }
 
         [Fact]

@@ -121,13 +121,14 @@ namespace Game.Tests
             File.Copy(Path.Combine(Data, "Long", "Long Track.mp3"), Path.Combine(checks, "Long Track.mp3"));
             File.Copy(Path.Combine(Data, "Short", "Short Track.mp3"), Path.Combine(checks, "Short Track.mp3"));
             using (var huge = new FileStream(Path.Combine(checks, "Huge.mp3"), FileMode.Create)) huge.SetLength(26L << 20);
+            File.WriteAllText(Path.Combine(checks, "Broken.mp3"), "not an mp3");
             StartGame();
             Do("wait 0.5", "click Browse", "click Checks", "wait 0.1");
             var playing = Music.clip;
             var refusals = new[]
             {
                 ("50% Mix #1.mp3", "<color=#F8FFC9FF>50<color=red>%</color> Mix <color=red>#</color>1.mp3</color> " + Text(5)),
-                ("Huge.mp3", Text(35)), ("Long Track.mp3", Text(6)), ("Short Track.mp3", Text(7))
+                ("Huge.mp3", Text(35)), ("Long Track.mp3", Text(6)), ("Broken.mp3", Text(7)), ("Short Track.mp3", Text(7))
             };
             foreach (var (file, message) in refusals)
             {
