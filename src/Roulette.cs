@@ -395,8 +395,8 @@ public class Roulette : MonoBehaviour
 
 
 
-            // The spin is stamped with the server time fetched on enable, which starts a new 24
-            // hour wait.
+            // The spin is stamped with the server time fetched on enable or at the end of the
+            // countdown, which starts a new 24 hour wait.
             GoogleAPIHelper.Instance.ActualUserData._lastRouletteSpin = timeRequestValue;
 
             RouletteCounter.Count(TimeSpan.FromHours(24), this);
@@ -415,11 +415,15 @@ public class Roulette : MonoBehaviour
 
 
 
+    /// <summary>
+    /// Called when the countdown ends: the server time is fetched again, so a spin is stamped with
+    /// it.
+    /// </summary>
     public void CanSpin()
 
     {
 
-        spinButton.interactable = true ;
+        StartCoroutine(LoadLastSpin());
 
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -158,6 +159,18 @@ namespace Game.Tests
             Assert.True(Active("RouletteObject"));
             Assert.True(Get<Button>("SpinButton").interactable);
             Assert.DoesNotContain("RouletteCounter", Screen);
+
+            static DateTime Stamp(string time) => DateTime.ParseExact(time, "d.M.yyyy~H.m.s", System.Globalization.CultureInfo.InvariantCulture);
+            SaveBeforeStart(d => SetLastSpin(d, DateTime.Now.AddDays(-1).AddSeconds(3)));
+            Restart();
+            Do("wait 0.5", "click DailySpin", "wait 0.5");
+            Assert.False(Get<Button>("SpinButton").interactable);
+            string before = LastSpin(Live);
+            Thread.Sleep(3500);
+            Do("wait 3");
+            Assert.True(Get<Button>("SpinButton").interactable);
+            Do("click SpinButton", "wait 45");
+            Assert.True(Stamp(LastSpin(Saved)) >= Stamp(before).AddDays(1), "the spin is stamped with the time the countdown ended");
 
             Environment.SetEnvironmentVariable("GAME_SERVER", null);
             Do("click CloseRoulette", "click DailySpin", "wait 0.1");
