@@ -54,7 +54,11 @@ public class GameSettings : MonoBehaviour
         PlayerPrefs.SetInt("qualityTweak", GlobalParticleDecreasePercentage);
         foreach (var ps in FindObjectsOfType<ParticleSystem>())
             if (!ps.transform.root.CompareTag("Player"))
+            {
+                // A system made after Start, such as an explosion, has its limit captured here.
+                if (!_defaultValues.ContainsKey(ps)) _defaultValues.Add(ps, ps.maxParticles);
                 ps.maxParticles = 1 + Mathf.RoundToInt(_defaultValues[ps] * (1 - GlobalParticleDecreasePercentage / 100f));
+            }
 
         // 0% maps to level 6, 50% to level 3, and 90% to ceil(0.6) = 1.
         QualitySettings.SetQualityLevel(Mathf.CeilToInt((1f - GlobalParticleDecreasePercentage / 100f) * 6));

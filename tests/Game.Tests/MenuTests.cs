@@ -184,6 +184,8 @@ namespace Game.Tests
             StartGame();
             Do("wait 0.5", "click OptionsButton", "wait 0.1");
             int stars = Get<ParticleSystem>("Stars").maxParticles;
+            Do("send MenuAsteorid OnMouseDown", "wait 0.05");
+            int burst = Get<ParticleSystem>("AsteroidBurst(Clone)").maxParticles;
             Do("call GameSettings.OnSliderInOptions 0.8");
             Shows("OptionsTooltip: <color=#92FF00FF>Simple</color>");
             Do("wait 1.9");
@@ -192,6 +194,7 @@ namespace Game.Tests
             Assert.Equal(80, PlayerPrefs.GetInt("qualityTweak"));
             Assert.Equal(2, QualitySettings.GetQualityLevel());
             Assert.Equal(1 + Mathf.RoundToInt(stars * 0.2f), Get<ParticleSystem>("Stars").maxParticles);
+            Assert.Equal(1 + Mathf.RoundToInt(burst * 0.2f), Get<ParticleSystem>("AsteroidBurst(Clone)").maxParticles);
             QualitySettings.SetQualityLevel(5);
 
             Do("click Bloom", "click Joystick");
