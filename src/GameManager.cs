@@ -70,7 +70,7 @@ public class GameManager : Singleton<GameManager>
         // The bar's length is the volume headroom left. At volume 0.6 the max is 0.4, so the 0.1
         // step below fills a quarter, matching the 0.1 added to the volume next.
         if (VolumeBar) VolumeBar.Initialize(1 - FFTAnalyzer.instance.AudioSource.volume);
-        VolumeBar.Progress(0.1f);
+        if (VolumeBar) VolumeBar.Progress(0.1f);
         FFTAnalyzer.instance.AudioSource.volume += 0.1f;
         if (HPBar) HPBar.Initialize(Ship.instance._maxHp);
         // The multiplier starts one above the saved mission phase and is capped at 45. Phase 0

@@ -18,8 +18,8 @@ public class NewsFeed : MonoBehaviour {
 	    if (LocalizationCore.getInstance().CurrentType != LocalizationCore.TranslateType.English)
 	    {
 	        // Copies from the first locale entry matching the current language onward, using the
-	        // same index for lines and locales; a missing match gives -1 and indexing then throws.
-	        for (var i = Locales.FindIndex(x => x.TranslateType == LocalizationCore.getInstance().CurrentType); i < TextLines.Length; i++)
+	        // same index for lines and locales; with no match, or past either list, nothing is copied.
+	        for (var i = Locales.FindIndex(x => x.TranslateType == LocalizationCore.getInstance().CurrentType); i >= 0 && i < TextLines.Length && i < Locales.Count; i++)
 	        {
 	            TextLines[i] = Locales[i].Data;
 	        }
@@ -42,7 +42,7 @@ public class NewsFeed : MonoBehaviour {
             actualPosition++;
         }
         else
-            actualPosition = 1;
+            actualPosition = 0;
             DisplayMessages(TextLines[actualPosition]);
         
     }
