@@ -90,7 +90,7 @@ public class RewardCode : MonoBehaviour
         // redeemed.
         string[] splitted = rewardCodeRow.Split('-');
 
-        if(code != splitted[0] || GoogleAPIHelper.Instance.ActualUserData.HasItem(code))
+        if(code != splitted[0].Trim() || GoogleAPIHelper.Instance.ActualUserData.HasItem(code))
 
         {
 
@@ -172,9 +172,9 @@ public class RewardCode : MonoBehaviour
 
 
 
-        // Removes the trailing "; ". If no reward entry matched, this cuts into the header text
-        // instead.
-        str = str.Remove(str.Length - 2);
+        // Removes the trailing "; " that the last reward entry left, if any.
+        if (str.EndsWith("; "))
+            str = str.Remove(str.Length - 2);
 
         str += "</color>. " + LocalizationCore.Get(34);
 
