@@ -160,7 +160,6 @@ namespace Game.Tests
             Assert.True(Get<Button>("SpinButton").interactable);
             Assert.DoesNotContain("RouletteCounter", Screen);
 
-            static DateTime Stamp(string time) => DateTime.ParseExact(time, "d.M.yyyy~H.m.s", System.Globalization.CultureInfo.InvariantCulture);
             SaveBeforeStart(d => SetLastSpin(d, DateTime.Now.AddDays(-1).AddSeconds(3)));
             Restart();
             Do("wait 0.5", "click DailySpin", "wait 0.5");

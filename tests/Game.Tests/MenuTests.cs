@@ -43,8 +43,10 @@ namespace Game.Tests
 
         static readonly FieldInfo spin = typeof(PlayerData).GetField("_lastRouletteSpin", BindingFlags.Instance | BindingFlags.NonPublic);
         protected static string LastSpin(PlayerData data) => (string)spin.GetValue(data);
+        const string SpinFormat = "d.M.yyyy~H.m.s";
         protected static void SetLastSpin(PlayerData data, DateTime time) =>
-            spin.SetValue(data, time.ToString("d.M.yyyy~H.m.s", System.Globalization.CultureInfo.InvariantCulture));
+            spin.SetValue(data, time.ToString(SpinFormat, System.Globalization.CultureInfo.InvariantCulture));
+        protected static DateTime Stamp(string time) => DateTime.ParseExact(time, SpinFormat, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>One test per menu job of JOBS.md (1–14), played through the host's menu scene.</summary>
