@@ -10,20 +10,20 @@ using UnityEngine.UI;
 /// </summary>
 public class DeathAndRating : Singleton<DeathAndRating>
 {
-    public UnityEngine.GameObject DeathObject;
-    public UnityEngine.GameObject RatingSingle;
-    public UnityEngine.GameObject Present;
+    public GameObject DeathObject;
+    public GameObject RatingSingle;
+    public GameObject Present;
 
-    public UnityEngine.UI.Text DeathCounter;
-    public UnityEngine.UI.Text TokensLeft;
+    public Text DeathCounter;
+    public Text TokensLeft;
 
-    public UnityEngine.UI.Text EndText;
-    public UnityEngine.UI.Text SingleScore;
-    public UnityEngine.UI.Text SingleCoins;
-    public UnityEngine.UI.Text SingleBonus;
-    public UnityEngine.UI.Text BossKills;
+    public Text EndText;
+    public Text SingleScore;
+    public Text SingleCoins;
+    public Text SingleBonus;
+    public Text BossKills;
 
-    public UnityEngine.GameObject TokenPanel;
+    public GameObject TokenPanel;
 
     public void DeathScreen(bool b)
     {
@@ -121,25 +121,11 @@ public class DeathAndRating : Singleton<DeathAndRating>
         string body = "Hey! I have just scored " + GameManager.instance.Score.ToString("N0") + " points on " + Singleton<FFTAnalyzer>.instance.ClearTrackName + " in Track Ship. Can you beat me? Download here: https://play.google.com/store/apps/details?id=com.Welteria.TrackShip";
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
-        intentObject.Call<AndroidJavaObject>("setAction", new object[1]
-        {
-            intentClass.GetStatic<string>("ACTION_SEND")
-        });
+        intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
         intentObject.Call<AndroidJavaObject>("setType", "text/plain");
-        intentObject.Call<AndroidJavaObject>("putExtra", new object[2]
-        {
-            intentClass.GetStatic<string>("EXTRA_SUBJECT"),
-            subject
-        });
-        intentObject.Call<AndroidJavaObject>("putExtra", new object[2]
-        {
-            intentClass.GetStatic<string>("EXTRA_TEXT"),
-            body
-        });
-        new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call("startActivity", new object[1]
-        {
-            intentObject
-        });
+        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), subject);
+        intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), body);
+        new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call("startActivity", intentObject);
     }
 
     /// <summary>

@@ -4,10 +4,10 @@ using UnityEngine;
 
 public class FollowingMissile : MonoBehaviour
 {
-    public UnityEngine.Rigidbody2D _rigid;
+    public Rigidbody2D _rigid;
 
 
-    private UnityEngine.Vector2 dir;
+    private Vector2 dir;
 
     public float Speed = 5f;
 
@@ -19,14 +19,14 @@ public class FollowingMissile : MonoBehaviour
 
     private void Update()
     {
-        this.dir = (Vector2)(Singleton<Ship>.instance.ThisTransform.position - base.transform.position);
+        this.dir = Singleton<Ship>.instance.ThisTransform.position - transform.position;
         this.dir.Normalize();
         // The pull toward the ship is added every frame, so homing strength depends on frame rate.
         this._rigid.velocity += this.dir * this.Speed * 0.05f;
         // 57.29578 converts radians to degrees. Subtracting 90 points the sprite's up axis at the
         // ship.
         float rotZ = Mathf.Atan2(this.dir.y, this.dir.x) * 57.29578f;
-        base.transform.rotation = Quaternion.AngleAxis(rotZ - 90f, Vector3.forward);
+        transform.rotation = Quaternion.AngleAxis(rotZ - 90f, Vector3.forward);
     }
 
 }

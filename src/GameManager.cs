@@ -31,23 +31,23 @@ public class GameManager : Singleton<GameManager>
     [SerializeField]
     private Button ExplosionButton;
 
-    public UnityEngine.UI.Text SongName;
+    public Text SongName;
     /// <summary>
     /// The text for the Score
     /// </summary>
-    public UnityEngine.UI.Text ScoreTx;
+    public Text ScoreTx;
     /// <summary>
     /// The text for the Multi
     /// </summary>
-    public UnityEngine.UI.Text MutliTx;
+    public Text MutliTx;
     /// <summary>
     /// The text for the Coins
     /// </summary>
-    public UnityEngine.UI.Text CoinsTx;
+    public Text CoinsTx;
     /// <summary>
     /// The text for the Bomb count
     /// </summary>
-    public UnityEngine.UI.Text BombsTx;
+    public Text BombsTx;
 
     internal int parts;
 

@@ -32,7 +32,7 @@ public class GoogleAPIHelper : Singleton<GoogleAPIHelper>
         // Saving at once ensures the file exists from the first run on.
         Save();
 
-        GooglePlayGames.PlayGamesPlatform.Activate();
+        PlayGamesPlatform.Activate();
         ConnectToGoogleServices();
     }
 

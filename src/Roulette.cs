@@ -259,7 +259,7 @@ public class Roulette : MonoBehaviour
 
     {
 
-        yield return new UnityEngine.WaitForSeconds(0.8f);
+        yield return new WaitForSeconds(0.8f);
 
         isSpinning = true;
 
@@ -279,7 +279,7 @@ public class Roulette : MonoBehaviour
 
         // The wheel counts as stopped below 0.01 degrees per second. The prize is whatever
         // collider Reward holds at that moment.
-        if (System.Math.Abs(Rigidbody2D.angularVelocity) < 0.01f) {
+        if (Math.Abs(Rigidbody2D.angularVelocity) < 0.01f) {
 
 
 

@@ -28,7 +28,7 @@ public class TankBoss : MonoBehaviour, IBoss
     /// Each pass spawns one minion, then starts itself again, so spawning runs until Disable or
     /// destruction.
     /// </summary>
-    public System.Collections.IEnumerator Spawning()
+    public IEnumerator Spawning()
     {
         countSpawned++;
         // From the 6th spawn on, every spawn raises the rage multiplier by one.

@@ -205,7 +205,7 @@ namespace Welteria
             {
                 if (SceneManager.GetActiveScene().buildIndex == 0)
                 {
-                    var name = path.Split(System.IO.Path.DirectorySeparatorChar).Last();
+                    var name = path.Split(Path.DirectorySeparatorChar).Last();
                     name = name.Replace("%", "<color=red>%</color>");
                     name = name.Replace("#", "<color=red>#</color>");
                     Messages.ShowMessage("<color=#F8FFC9FF>" + name + "</color> " + LocalizationCore.Get(5));
@@ -217,7 +217,7 @@ namespace Welteria
                 }
                 yield break;
             }
-            var fileInfo = new System.IO.FileInfo(path);
+            var fileInfo = new FileInfo(path);
             // Integer division floors the size, so a 25.9 MB file passes and only 26 MB or more is
             // refused.
             if (fileInfo.Length / 1024 / 1024 > 25)
@@ -313,7 +313,7 @@ namespace Welteria
                 yield break;
             }
 
-            var fileInfo = new System.IO.FileInfo(path);
+            var fileInfo = new FileInfo(path);
             if (fileInfo.Length / 1024 / 1024 > 25)
             {
                 NextTrack();
