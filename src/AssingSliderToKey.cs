@@ -9,8 +9,7 @@ public class AssingSliderToKey : MonoBehaviour {
 	{
 		if(PlayerPrefs.HasKey(prefsKey)){
 			// The stored int is a percentage, for example 75 becomes 0.75 on the scrollbar.
-			var f = PlayerPrefs.GetInt(prefsKey) / 100f;
-			GetComponent<Scrollbar>().value = f;
+			GetComponent<Scrollbar>().value = PlayerPrefs.GetInt(prefsKey) / 100f;
 		}
 	}
 }

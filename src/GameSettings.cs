@@ -43,8 +43,7 @@ public class GameSettings : MonoBehaviour
 
         if (PlayerPrefs.HasKey("qualityTweak"))
         {
-            int val = PlayerPrefs.GetInt("qualityTweak");
-            GlobalParticleDecreasePercentage = val;
+            GlobalParticleDecreasePercentage = PlayerPrefs.GetInt("qualityTweak");
             AssignValues();
         }
     }

@@ -52,9 +52,8 @@ public class GlobalTrigger : Singleton<GlobalTrigger>
         // Squared distance gives the same order without a square root.
         ActualColliders.Sort((unit1, unit2) =>
         {
-            var diff1 = Ship.instance.ThisTransform.position - unit1.transform.position;
-            var sqrLen1 = diff1.sqrMagnitude;
-            return sqrLen1.CompareTo((Ship.instance.ThisTransform.position - unit2.transform.position).sqrMagnitude);
+            return (Ship.instance.ThisTransform.position - unit1.transform.position).sqrMagnitude
+                .CompareTo((Ship.instance.ThisTransform.position - unit2.transform.position).sqrMagnitude);
         });
     }
 }

@@ -141,8 +141,7 @@ public class Menu : Singleton<Menu>
         num = Helper.FloorToSpecifier(num, 0.01f);
         FFTAnalyzer.instance.sourcePitch = num;
         FFTAnalyzer.instance.AudioSource.pitch = num;
-        var str = num.ToString("0.##");
-        PitchSetter.text = str;
+        PitchSetter.text = num.ToString("0.##");
     }
 
     void Update()
@@ -229,8 +228,7 @@ public class Menu : Singleton<Menu>
 
     public void SetLang(string type)
     {
-        LocalizationCore.TranslateType t;
-        t = type == "sk" ? LocalizationCore.TranslateType.Slovak : LocalizationCore.TranslateType.English;
+        LocalizationCore.TranslateType t = type == "sk" ? LocalizationCore.TranslateType.Slovak : LocalizationCore.TranslateType.English;
 
         LocalizationCore.getInstance().CurrentType = t;
 

@@ -14,12 +14,10 @@ public class SongTitle : MonoBehaviour
     private void OnSongSelected(string songName)
     {
         var song = GetComponent<Text>();
-        var title = "";
-
         // The passed name is ignored in favour of the analyser's cleaned track name.
         songName = FFTAnalyzer.instance.ClearTrackName;
 
-        title = songName;
+        var title = songName;
         // Each supported artist name in the title is wrapped in bold colour rich-text tags.
         title = RTestBrowser.SupportedArtists.Where(artist => songName.Contains(artist))
           .Aggregate(title, (current, artist)

@@ -81,7 +81,7 @@ public class Spawner : Singleton<Spawner>
         {
             if (_currentTime < Time.time)
             {
-                var ast = _asteo.Instantiate(RandomTr.position, Quaternion.identity); ;
+                var ast = _asteo.Instantiate(RandomTr.position, Quaternion.identity);
                 ast.Speed = (Singleton<FFTAnalyzer>.instance.rmsValue*3) + 1;
                 ast.SetPool(_asteo);
                 _currentTime = Time.time + 3.5f;

@@ -7,8 +7,7 @@ public class StartPowerup : MonoBehaviour
     /// </summary>
     void Start()
     {
-        var ins = Singleton<GoogleAPIHelper>.instance;
-        if (ins.ActualUserData.HasItem(item))
+        if (Singleton<GoogleAPIHelper>.instance.ActualUserData.HasItem(item))
         {
             Destroy(gameObject, 10);
         }

@@ -62,7 +62,7 @@ namespace Welteria
             CurrentDirectory =
                 string.IsNullOrEmpty(directory) ?
                 new DirectoryInfo(Directory.GetCurrentDirectory()) :
-                new DirectoryInfo(directory);;
+                new DirectoryInfo(directory);
         }
 
         public void OneLevelBack()

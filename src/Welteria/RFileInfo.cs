@@ -75,7 +75,7 @@ namespace Welteria
                 // uses the browser's directory at click time.
                 ToggleComponent.onValueChanged.AddListener(x => Browser.SetDirectory
                     ($"{Browser.CurrentDirectory.FullName}{(Browser.CurrentDirectory.FullName.EndsWith(Path.DirectorySeparatorChar.ToString()) ? 
-                    string.Empty : Path.DirectorySeparatorChar.ToString())}{FileName}")); ;
+                    string.Empty : Path.DirectorySeparatorChar.ToString())}{FileName}"));
             }
             else if (this.FileType == FileType.File)
             {
