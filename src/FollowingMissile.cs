@@ -23,9 +23,8 @@ public class FollowingMissile : MonoBehaviour
         this.dir.Normalize();
         // The pull toward the ship is added every frame, so homing strength depends on frame rate.
         this._rigid.velocity += this.dir * this.Speed * 0.05f;
-        // 57.29578 converts radians to degrees. Subtracting 90 points the sprite's up axis at the
-        // ship.
-        float rotZ = Mathf.Atan2(this.dir.y, this.dir.x) * 57.29578f;
+        // Subtracting 90 points the sprite's up axis at the ship.
+        float rotZ = Mathf.Atan2(this.dir.y, this.dir.x) * Mathf.Rad2Deg;
         transform.rotation = Quaternion.AngleAxis(rotZ - 90f, Vector3.forward);
     }
 

@@ -183,7 +183,7 @@ public class GameManager : Singleton<GameManager>
         if (FFTAnalyzer.instance.Mode == LocalizationCore.Get(20))
             Welteria.RTestBrowser.instance.NextTrack();
         // else if its a free play game, then show the rating.
-        else if (FFTAnalyzer.instance.Mode == LocalizationCore.Get(19) || FFTAnalyzer.instance.Mode == "Relax")
+        else if (FFTAnalyzer.instance.Mode == LocalizationCore.Get((int)LOCALIZATION.GAMEMODE_NORMAL) || FFTAnalyzer.instance.Mode == "Relax")
         {
             // A free explosion goes off before the rating is shown.
             ForceExplodeBomb();

@@ -35,7 +35,7 @@ public class Menu : Singleton<Menu>
         StartCoroutine(RouletteShow());
         Modes = new string[]
         {
-            LocalizationCore.Get(19),LocalizationCore.Get(20),"Relax"
+            LocalizationCore.Get((int)LOCALIZATION.GAMEMODE_NORMAL),LocalizationCore.Get(20),"Relax"
         };
     }
 

@@ -125,25 +125,25 @@ public class ObjectiveManager : Singleton<ObjectiveManager>
 
             case 0:
 
-                AddMission(new Objective(new MissionInfo("Welcome party", LocalizationCore.Get(21).Replace("#", "3"), 0, 1000), 3));
+                AddMission(new Objective(new MissionInfo("Welcome party", LocalizationCore.Get(21).Replace("#", "3"), OBJECTIVE_TYPES.PLAY_TRACKS, 1000), 3));
 
-                AddMission(new Objective(new MissionInfo("Basics", "Kill 200 enemies.", 1, 2000), 200));
+                AddMission(new Objective(new MissionInfo("Basics", "Kill 200 enemies.", OBJECTIVE_TYPES.KILL_ENEMIES, 2000), 200));
 
                 break;
 
             case 1:
 
-                AddMission(new Objective(new MissionInfo("Starter party", LocalizationCore.Get(21).Replace("#","5"), 0, 5000), 5));
+                AddMission(new Objective(new MissionInfo("Starter party", LocalizationCore.Get(21).Replace("#","5"), OBJECTIVE_TYPES.PLAY_TRACKS, 5000), 5));
 
-                AddMission(new Objective(new MissionInfo("Survival basics", LocalizationCore.Get(22).Replace("#", "2"), 2, 5000), 2));
+                AddMission(new Objective(new MissionInfo("Survival basics", LocalizationCore.Get(22).Replace("#", "2"), OBJECTIVE_TYPES.USE_RESPAWN_TOKEN, 5000), 2));
 
                 break;
 
             case 2:
 
-                AddMission(new Objective(new MissionInfo("Killing it", LocalizationCore.Get(23).Replace("#", "666"), 1, 8000), 666));
+                AddMission(new Objective(new MissionInfo("Killing it", LocalizationCore.Get(23).Replace("#", "666"), OBJECTIVE_TYPES.KILL_ENEMIES, 8000), 666));
 
-                AddMission(new Objective(new MissionInfo("Making my own", LocalizationCore.Get(24).Replace("#", "5"), 3, 5000), 5));
+                AddMission(new Objective(new MissionInfo("Making my own", LocalizationCore.Get(24).Replace("#", "5"), OBJECTIVE_TYPES.COLLECT_PARTS, 5000), 5));
 
                 break;
 
@@ -151,7 +151,7 @@ public class ObjectiveManager : Singleton<ObjectiveManager>
 
                 AddMission(new Objective(new MissionInfo("I will survive!", LocalizationCore.Get(25), 4, 10000), 5));
 
-                AddMission(new Objective(new MissionInfo("Immortality?", LocalizationCore.Get(26), 5, 8000, 2000),5));
+                AddMission(new Objective(new MissionInfo("Immortality?", LocalizationCore.Get(26), OBJECTIVE_TYPES.RELAX_TRACKS, 8000, 2000),5));
 
                 break;
 
@@ -185,13 +185,13 @@ public class ObjectiveManager : Singleton<ObjectiveManager>
 
         {
 
-                new MissionInfo("Party", LocalizationCore.Get(21), 0, 0),
+                new MissionInfo("Party", LocalizationCore.Get(21), OBJECTIVE_TYPES.PLAY_TRACKS, 0),
 
-                new MissionInfo("Killing spree", LocalizationCore.Get(23), 1, 0),
+                new MissionInfo("Killing spree", LocalizationCore.Get(23), OBJECTIVE_TYPES.KILL_ENEMIES, 0),
 
-                new MissionInfo("Surviving", LocalizationCore.Get(22), 2, 0),
+                new MissionInfo("Surviving", LocalizationCore.Get(22), OBJECTIVE_TYPES.USE_RESPAWN_TOKEN, 0),
 
-                new MissionInfo("Making my own", LocalizationCore.Get(24), 3, 0)
+                new MissionInfo("Making my own", LocalizationCore.Get(24), OBJECTIVE_TYPES.COLLECT_PARTS, 0)
 
         };
 
@@ -222,7 +222,7 @@ public class ObjectiveManager : Singleton<ObjectiveManager>
 
             // randomly generated party mission
 
-            case 0:
+            case OBJECTIVE_TYPES.PLAY_TRACKS:
 
                 // Range with ints excludes the upper bound, giving a target of 3 to 14. A target
                 // of 5 is worth 5000 experience.
@@ -240,7 +240,7 @@ public class ObjectiveManager : Singleton<ObjectiveManager>
 
             // randomly generated killing spee mission
 
-            case 1:
+            case OBJECTIVE_TYPES.KILL_ENEMIES:
 
 
 
@@ -260,7 +260,7 @@ public class ObjectiveManager : Singleton<ObjectiveManager>
 
             // randomly generated surviving mission
 
-            case 2:
+            case OBJECTIVE_TYPES.USE_RESPAWN_TOKEN:
 
 
 
@@ -278,7 +278,7 @@ public class ObjectiveManager : Singleton<ObjectiveManager>
 
             // randomly generated making my own mission
 
-            case 3:
+            case OBJECTIVE_TYPES.COLLECT_PARTS:
 
 
 
