@@ -55,18 +55,18 @@ public class AudioManager : Singleton<AudioManager>
 		}
 	}
 
-	public void Play(AudioClip explosion, float f, float pitch = 1)
+	public void Play(AudioClip clip, float volume, float pitch = 1)
     {
-        sourceFx.clip = explosion;
-        sourceFx.volume = f;
+        sourceFx.clip = clip;
+        sourceFx.volume = volume;
         sourceFx.pitch = pitch;
         sourceFx.Play();
     }
-	public void PlayExplosion(AudioClip explosion, float f = 1, float f1 = 1)
+	public void PlayExplosion(AudioClip explosion, float volume = 1, float pitch = 1)
     {
         this.sourceFx2.clip = explosion;
-        this.sourceFx2.volume = f;
-        this.sourceFx2.pitch = f1;
+        this.sourceFx2.volume = volume;
+        this.sourceFx2.pitch = pitch;
         this.sourceFx2.Play();
 	}
 

@@ -61,7 +61,7 @@ public class DeathAndRating : Singleton<DeathAndRating>
             DeathScreen(false);
             // This runs on this component, so the Ship.StopAllCoroutines call above cannot cancel
             // it.
-            StartCoroutine(InvurenableCo());
+            StartCoroutine(InvulnerableCo());
         }
         else
         {
@@ -76,7 +76,7 @@ public class DeathAndRating : Singleton<DeathAndRating>
     /// HP is raised to 500000 for 3 scaled seconds, then set back to the saved value. With HP 100,
     /// hits taken during the window are discarded and HP returns to 100.
     /// </summary>
-    IEnumerator InvurenableCo()
+    IEnumerator InvulnerableCo()
     {
         int lives = Singleton<Ship>.instance.currHp;
         Singleton<Ship>.instance.currHp = 500000;

@@ -109,10 +109,10 @@ public class FFTAnalyzer : Singleton<FFTAnalyzer>
         pitchValue = fmaxN * AudioSettings.outputSampleRate / qSamples;
         // Weighted RMS plus pitch/7000, scaled by volume so a silent or fading source gives low
         // values. Both the clamped and unclamped results are kept.
-        float num = Mathf.Sqrt(sum / qSamples) * MultiplicationIndex + pitchValue / 7000f;
-        num *= AudioSource.volume;
-        this.rmsValue = Helper.Clamp1(num);
-        this.rmsUnclamped = num;
+        float rms = Mathf.Sqrt(sum / qSamples) * MultiplicationIndex + pitchValue / 7000f;
+        rms *= AudioSource.volume;
+        this.rmsValue = Helper.Clamp1(rms);
+        this.rmsUnclamped = rms;
     }
 
     private void Update()

@@ -20,12 +20,12 @@ public class Job : ThreadedJob
     /// </summary>
     protected override void ThreadFunction()
     {
-        float val = 0f;
+        float sum = 0f;
         for (int i = 0; i < size; i++)
         {
-            val += sampleData[i] * sampleData[i];
+            sum += sampleData[i] * sampleData[i];
         }
-        OutData = Mathf.Sqrt(val / size);
+        OutData = Mathf.Sqrt(sum / size);
     }
 
     protected override void OnFinished()

@@ -3,9 +3,9 @@ using UnityEngine;
 public class MusicExplosion : MonoBehaviour {
     void OnEnable()
     {
-        ParticleSystem main = GetComponent<ParticleSystem>();
+        ParticleSystem system = GetComponent<ParticleSystem>();
         // Each activation recolours and restarts the particles with a random colour.
-        main.startColor = GameManager.instance.RandomColor();
-        main.Play();
+        system.startColor = GameManager.instance.RandomColor();
+        system.Play();
     }
 }

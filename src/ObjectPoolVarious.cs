@@ -10,7 +10,7 @@ internal class ObjectPoolVarious<T> : ObjectPool<T> where T : Component
     /// Creates two instances of each prefab, in order. For example, 3 prefabs give 6 objects, with
     /// the type switching after every odd index.
     /// </summary>
-    public ObjectPoolVarious(string name, params T[] objcts)
+    public ObjectPoolVarious(string name, params T[] prefabs)
 
     {
 
@@ -22,11 +22,11 @@ internal class ObjectPoolVarious<T> : ObjectPool<T> where T : Component
 
         int objType = 0;
 
-        for (int i = 0; i < objcts.Length*2; i++) //Loop to instantiate the objects.
+        for (int i = 0; i < prefabs.Length*2; i++) //Loop to instantiate the objects.
 
         {
 
-            T newObj = Object.Instantiate(objcts[objType].gameObject, defaultPos, Quaternion.identity).GetComponent<T>();
+            T newObj = Object.Instantiate(prefabs[objType].gameObject, defaultPos, Quaternion.identity).GetComponent<T>();
 
 
 

@@ -203,20 +203,20 @@ public class ObjectiveManager : Singleton<ObjectiveManager>
 
 
 
-        MissionInfo missionName = allMissions.ElementAt(UnityEngine.Random.Range(0,allMissions.Count));
+        MissionInfo missionInfo = allMissions.ElementAt(UnityEngine.Random.Range(0,allMissions.Count));
 
 
 
         // Each formula below scales the target into experience and coins.
-        allMissions.Remove(missionName);
+        allMissions.Remove(missionInfo);
 
 
 
-        Objective obj = new Objective(missionName, 0);
+        Objective obj = new Objective(missionInfo, 0);
 
 
 
-        switch (missionName.ID)
+        switch (missionInfo.ID)
 
         {
 

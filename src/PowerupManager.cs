@@ -26,12 +26,12 @@ public class PowerupManager : Singleton<PowerupManager>
 
 
 
-    public void Spawn(Vector3 ac, PowerType t)
+    public void Spawn(Vector3 position, PowerType type)
 
     {
 
         // Picks the first pooled instance of the requested type, even one that is already active.
-        PowerPool.Instantiate(PowerPool._pooledObjects.FirstOrDefault(x => x.powerupType == t), ac, Quaternion.identity);
+        PowerPool.Instantiate(PowerPool._pooledObjects.FirstOrDefault(x => x.powerupType == type), position, Quaternion.identity);
 
     }
 

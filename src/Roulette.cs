@@ -293,7 +293,7 @@ public class Roulette : MonoBehaviour
 
 
 
-            PlayerData dataManager = GoogleAPIHelper.Instance.ActualUserData;
+            PlayerData playerData = GoogleAPIHelper.Instance.ActualUserData;
 
 
 
@@ -313,7 +313,7 @@ public class Roulette : MonoBehaviour
 
 
 
-                    dataManager.AddCoins(reward.Amount);
+                    playerData.AddCoins(reward.Amount);
 
                     MoneyCounter.Instance.UpdateInfo();
 
@@ -327,7 +327,7 @@ public class Roulette : MonoBehaviour
 
                 case "Parts":
 
-                    dataManager.Parts += reward.Amount;
+                    playerData.Parts += reward.Amount;
 
                     PartsCounter.Instance.UpdateInfo();
 
@@ -335,7 +335,7 @@ public class Roulette : MonoBehaviour
 
                 case "Multiplier Powerup":
 
-                    dataManager.AddItem(reward.Name, reward.Amount);
+                    playerData.AddItem(reward.Name, reward.Amount);
 
                     break;
 
@@ -344,11 +344,11 @@ public class Roulette : MonoBehaviour
 
 
                     // Grants exactly enough experience to pass the next level threshold.
-                    int amount = (int)(dataManager._nextLevelUpExperience - dataManager.Experience + 1);
+                    int amount = (int)(playerData._nextLevelUpExperience - playerData.Experience + 1);
 
 
 
-                    dataManager.AddExperience(amount);
+                    playerData.AddExperience(amount);
 
                     ExperienceCounter.Instance.UpdateInfo(amount);
 
@@ -359,13 +359,13 @@ public class Roulette : MonoBehaviour
                     
 
                     // A duplicate Valia is converted into 50000 coins.
-                    if (dataManager.HasItem("Valia"))
+                    if (playerData.HasItem("Valia"))
 
                     {
 
                         Messages.ShowMessage(LocalizationCore.Get(18));
 
-                        dataManager.AddCoins(50000);
+                        playerData.AddCoins(50000);
 
                         MoneyCounter.Instance.UpdateInfo();
 
@@ -385,7 +385,7 @@ public class Roulette : MonoBehaviour
 
 
 
-                        dataManager.AddItem(reward.Name);
+                        playerData.AddItem(reward.Name);
 
                     }
 

@@ -138,8 +138,8 @@ public class Spawner : Singleton<Spawner>
             }
             if (_curTime2 < Time.time)
             {
-                var ast = _base2.Instantiate(RandomTr.position, Quaternion.identity);
-                ast.SetPool(_base2);
+                var plane = _base2.Instantiate(RandomTr.position, Quaternion.identity);
+                plane.SetPool(_base2);
                 _curTime2 = Time.time + 4f;
             }
 

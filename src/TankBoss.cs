@@ -37,9 +37,9 @@ public class TankBoss : MonoBehaviour, IBoss
             GameManager.rageDamageMultiplier++;
         }
         vytvorenie.Play();
-        var ins = Instantiate(Prefab, SpawnPos.position, transform.rotation);
-        var tankAI = ins.GetComponent<AIBase>();
-        var r = ins.GetComponent<Rigidbody2D>();
+        var minion = Instantiate(Prefab, SpawnPos.position, transform.rotation);
+        var tankAI = minion.GetComponent<AIBase>();
+        var r = minion.GetComponent<Rigidbody2D>();
         if (r)
         {
             r.AddForce((Director.position - SpawnPos.position).normalized * 300f);

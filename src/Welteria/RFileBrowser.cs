@@ -90,20 +90,20 @@ namespace Welteria
 
             // Directories are listed before files, so folders always appear at the top of the
             // list.
-            var Directories = GetDirectories(CurrentDirectory);
-            foreach (DirectoryInfo Directory in Directories)
+            var directories = GetDirectories(CurrentDirectory);
+            foreach (DirectoryInfo directory in directories)
             {
                 RFileInfo obj = GameObject.Instantiate(FilePrefab, FileScrollViewContent);
                 obj.transform.localScale = FilePrefab.transform.localScale;
                 obj.FileType = FileType.Directory;
-                obj.FileName = Directory.Name;
+                obj.FileName = directory.Name;
                 obj.Browser = this;
                 obj.Assign();
             }
 
 
-            var Files = GetFiles(CurrentDirectory, FileExtension);
-            foreach (FileInfo File in Files)
+            var files = GetFiles(CurrentDirectory, FileExtension);
+            foreach (FileInfo file in files)
             {
                 RFileInfo obj = GameObject.Instantiate(FilePrefab, FileScrollViewContent);
                 obj.transform.localScale = FilePrefab.transform.localScale;
@@ -112,12 +112,12 @@ namespace Welteria
                 // leading dot, e.g. ".mp3", and with case kept.
                 if (KnownExtensions.Count > 0)
                 {
-                    if (KnownExtensions.ContainsKey(File.Extension))
+                    if (KnownExtensions.ContainsKey(file.Extension))
                     {
-                        obj.SetSprite(KnownExtensions[File.Extension]);
+                        obj.SetSprite(KnownExtensions[file.Extension]);
                     }
                 }
-                obj.FileName = File.Name;
+                obj.FileName = file.Name;
                 obj.Browser = this;
                 obj.Assign();
             }
