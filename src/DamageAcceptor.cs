@@ -8,7 +8,7 @@ public class DamageAcceptor : MonoBehaviour
 
     public int HitPoints = 4;
 	
-	//電源やその他の補強
+	// Powerups and other boosts
 	public bool SpawnPowerup;
 	public bool DestroyOnDeath;
 
@@ -45,7 +45,7 @@ public class DamageAcceptor : MonoBehaviour
        
 		if (HitPoints <= 0)
 		{
-		    //パワーアップgeneráív
+		    // Powerup drops
 			if(SpawnPowerup && 
 				!(tr.position.x < -8.28f || tr.position.x > 8.28f || tr.position.y < -4.4f || tr.position.y > 4)
 			   )

@@ -300,7 +300,7 @@ public class DeathAndRating : Singleton<DeathAndRating>
         Singleton<GoogleAPIHelper>.instance.Save();
 
 
-        //Счет
+        // Score
         int step = GameManager.instance.Score / 50;
         WaitForSeconds wait = new WaitForSeconds(0.02f);
         if (step > 0)
@@ -313,7 +313,7 @@ public class DeathAndRating : Singleton<DeathAndRating>
         }
         SingleScore.text = GameManager.instance.Score.ToString("N0");
 
-        //Монетки
+        // Coins
         step = GameManager.instance.CollectedCoins / 40;
         if (step > 0)
         {

@@ -43,8 +43,7 @@ public class NewsFeed : MonoBehaviour {
         }
         else
             actualPosition = 0;
-            DisplayMessages(TextLines[actualPosition]);
-        
+        DisplayMessages(TextLines[actualPosition]);
     }
 
 }

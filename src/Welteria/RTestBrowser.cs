@@ -344,9 +344,9 @@ namespace Welteria
             FFTAnalyzer.instance.TrackName = track;
             FFTAnalyzer.instance.AudioSource.clip = audio;
 
-                FFTAnalyzer.instance.AudioSource.time = 0;
-                FFTAnalyzer.instance.AudioSource.Play();
-           
+            FFTAnalyzer.instance.AudioSource.time = 0;
+            FFTAnalyzer.instance.AudioSource.Play();
+
             FFTAnalyzer.instance._canLoad = true;
 
             if (SongBar.instance)
