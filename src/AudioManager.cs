@@ -38,19 +38,19 @@ public class AudioManager : Singleton<AudioManager>
 	/// halfway through the clip.
 	/// </summary>
 	IEnumerator PlayShoutCo(){
-		var os = Singleton<FFTAnalyzer>.instance.AudioSource;
-		var actVol = os.volume;
+		var music = Singleton<FFTAnalyzer>.instance.AudioSource;
+		var actVol = music.volume;
 		var wait = new WaitForSeconds(.01f);
-		while(os.volume > .5f){
-			os.volume -= .1f;
+		while(music.volume > .5f){
+			music.volume -= .1f;
 			yield return wait;
 		}
 		source.Play();
 		yield return new WaitForSeconds(source.clip.length/2);
 		// Raising in 0.1 steps can overshoot actVol a little, for example 0.55 climbs back up to
 		// 1.05.
-		while(os.volume < actVol){
-			os.volume += .1f;
+		while(music.volume < actVol){
+			music.volume += .1f;
 			yield return wait;
 		}
 	}

@@ -36,7 +36,7 @@ public class DefaultTranslationPair
             case LocalizationCore.TranslateType.None:
                  // Slovak and None look up the dictionary and return null when absent; every other
                  // language falls back to the English text.
-                 return TranslationDictionary.FirstOrDefault(str => str.Key == type).Value;
+                 return TranslationDictionary.FirstOrDefault(pair => pair.Key == type).Value;
         }
 
         return English;

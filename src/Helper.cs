@@ -24,10 +24,10 @@ public class FIFOList<T> : List<T>
         Insert(Count, elem);
         return elem;
     }
-    public T PushFrom(int indexOf)
+    public T PushFrom(int index)
     {
-        T elem = this[indexOf];
-        RemoveAt(indexOf);
+        T elem = this[index];
+        RemoveAt(index);
         Insert(Count, elem);
         return elem;
     }

@@ -81,11 +81,11 @@ public class Menu : Singleton<Menu>
         splittedForDate = splitted[0].Split('.');
         splittedForHours = splitted[1].Split('.');
 
-        var lastSpinTimeSpan = new System.DateTime(int.Parse(splittedForDate[2]), int.Parse(splittedForDate[1]),
+        var lastSpinTime = new System.DateTime(int.Parse(splittedForDate[2]), int.Parse(splittedForDate[1]),
             int.Parse(splittedForDate[0]), int.Parse(splittedForHours[0]), int.Parse(splittedForHours[1]),
             int.Parse(splittedForHours[2]));
 
-        var diff = actualTime - lastSpinTimeSpan;
+        var diff = actualTime - lastSpinTime;
 
         // Days counts only whole days, so 23 hours 59 minutes after a spin still keeps the wheel
         // hidden.

@@ -153,13 +153,13 @@ public class Roulette : MonoBehaviour
 
 
 
-        TimeSpan timeUntilNextReward = today - dateOfLastReward;
+        TimeSpan timeSinceLastReward = today - dateOfLastReward;
 
 
 
         // One full day since the last spin unlocks the wheel. Otherwise the countdown shows the
         // rest of the 24 hours.
-        if (timeUntilNextReward.Days >= 1)
+        if (timeSinceLastReward.Days >= 1)
 
         {
 
@@ -175,7 +175,7 @@ public class Roulette : MonoBehaviour
 
         {
 
-            RouletteCounter.Count(TimeSpan.FromHours(24) - timeUntilNextReward, this);
+            RouletteCounter.Count(TimeSpan.FromHours(24) - timeSinceLastReward, this);
 
         }
 

@@ -13,7 +13,7 @@ public class SongTitle : MonoBehaviour
 
     private void OnSongSelected(string songName)
     {
-        var song = GetComponent<Text>();
+        var label = GetComponent<Text>();
         // The passed name is ignored in favour of the analyser's cleaned track name.
         songName = FFTAnalyzer.instance.ClearTrackName;
 
@@ -23,7 +23,7 @@ public class SongTitle : MonoBehaviour
           .Aggregate(title, (current, artist)
             => current.Replace(artist, $"<b><color=#FFC30055>{artist}</color></b>"));
 
-        song.text = title;
+        label.text = title;
 
         // Stops first so the animation restarts from the beginning.
         GetComponent<Animation>().Stop();

@@ -257,11 +257,11 @@ namespace Welteria
             var analyzeTrack = new Job(samples, length);
             analyzeTrack.Start();
             var track = path.Split(Path.DirectorySeparatorChar).Last().Replace(".mp3", "");
-            string save = track;
+            string plainTrack = track;
             FFTAnalyzer.instance.ClearTrackName = track;
             // Each known artist found in the plain name is wrapped in bold colour tags; the match
             // is checked against the untagged copy.
-            track = SupportedArtists.Where(artist => save.Contains(artist))
+            track = SupportedArtists.Where(artist => plainTrack.Contains(artist))
                 .Aggregate(track, (current, artist) =>
                     current.Replace(artist, $"<b><color=#FFC300FF>{artist}</color></b>"));
             FFTAnalyzer.instance.TrackName = track;
